@@ -35,6 +35,14 @@ namespace CacheCluster
     }
 
     /// <summary>
+    /// The queue path the checks use, after the naming rule of InitLocalPath.
+    /// </summary>
+    internal string LocalPath
+    {
+      get { return localPath; }
+    }
+
+    /// <summary>
     /// This function executes some basic operations in order to check if the local message queue setup is good. For checking multicast address use 'CanSendAndReceiveMessage' instead.
     /// </summary>
     public CheckResult CheckBasicMessageSending()

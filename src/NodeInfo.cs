@@ -219,7 +219,7 @@ namespace CacheCluster
         internal void UpdateStatus(string identifier, string messageBody)
         {
             if (identifier != null && identifier.Length >= 11)
-              identifier = identifier.Substring(11);
+              this.identifier = identifier.Substring(11);
             // Pairs without exactly one '=' are skipped and unknown keys are ignored, so a value
             // can never contain '=' or ','.
             string[] n = messageBody.Split(',');
