@@ -31,11 +31,13 @@ namespace CacheCluster.Participant
             List<string> counts = new List<string>();
             for (int i = 1; i < args.Length; i++)
             {
-                string[] v = args[i].Split('=');
                 if (args[i] == "admin")
                     admin = true;
                 else
+                {
+                    string[] v = args[i].Split('=');
                     counts.Add(v[0] + "=" + Int32.Parse(v[1]));
+                }
             }
             classCounts = string.Join(",", counts.ToArray());
 
