@@ -193,8 +193,8 @@ namespace CacheCluster
         }
 
         /// <summary>
-        /// The checks take exclusive read of the local queue and may delete it, so the window stops
-        /// listening while they run and joins again afterwards.
+        /// The checks take exclusive read of the local queue, so the window stops listening while
+        /// they run and joins again afterwards.
         /// </summary>
         private void buttonChecks_Click(object sender, EventArgs e)
         {

@@ -12,17 +12,16 @@ namespace CacheCluster
 {
   /// <summary>
   /// Runs MSMQ checks against one local private queue. Each check creates the queue if it is
-  /// missing, and deletes it afterwards only if this instance created a queue.
+  /// missing, and deletes it afterwards only if this instance created it.
   /// </summary>
   public class MSMQChecks
   {
     private string localPath;
     private readonly string multicastAddress;
     /// <summary>
-    /// Set by any queue this instance creates and never cleared; DeleteQueue decides on this flag
-    /// alone for every path.
+    /// The queues this instance created and has not deleted yet; DeleteQueue deletes only these.
     /// </summary>
-    private bool isLocalPathCreated = false;
+    private readonly HashSet<string> createdQueues = new HashSet<string>();
 
     /// <summary>
     /// A null localPath means a per-process name built from the multicast address and PID.
@@ -362,6 +361,8 @@ namespace CacheCluster
       // Monitor for the handshake: the worker pulses once it is ready to receive, and the sender
       // waits for that before sending.
       object waitInst = new object();
+      // Set under the lock with each pulse, so a pulse that comes before the sender waits is not lost.
+      bool ready = false;
       MessageNode sendMessage = new MessageNode() { Id = 123 };
 
       try
@@ -385,6 +386,7 @@ namespace CacheCluster
                 // signal the sender before the call to receive is made.
                 lock (waitInst)
                 {
+                  ready = true;
                   Monitor.PulseAll(waitInst);
                 }
 
@@ -403,6 +405,7 @@ namespace CacheCluster
             lock (waitInst)
             {
               // Also pulse on failure so the sender is not held for the whole 10 seconds.
+              ready = true;
               Monitor.PulseAll(waitInst);
             }
           }
@@ -417,7 +420,8 @@ namespace CacheCluster
         lock (waitInst)
         {
           // Goes on to send after a pulse or after 10 seconds, whichever comes first.
-          Monitor.Wait(waitInst, new TimeSpan(0, 0, 10));
+          if (!ready)
+            Monitor.Wait(waitInst, new TimeSpan(0, 0, 10));
         }
         // to make sure the queue started and a receive call is made.
         using (System.Messaging.MessageQueue sendQueue = new System.Messaging.MessageQueue(@"formatname:multicast=" + multicastAddress, true, true, System.Messaging.QueueAccessMode.Send))
@@ -476,13 +480,13 @@ namespace CacheCluster
       if (!MessageQueue.Exists(path))
       {
         MessageQueue.Create(path);
-        isLocalPathCreated = true;
+        createdQueues.Add(path);
       }
     }
 
     private void DeleteQueue(string path)
     {
-      if (isLocalPathCreated)
+      if (createdQueues.Remove(path))
       {
         MessageQueue.Delete(path);
       }

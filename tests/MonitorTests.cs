@@ -190,6 +190,8 @@ namespace CacheCluster.Tests
         {
             List<string> details = new List<string>();
             string text = null;
+            string path = new MSMQChecks(null, Address).LocalPath;
+            bool kept = false;
             using (FormCluster form = StartMonitor(null))
             using (Timer timer = new Timer())
             {
@@ -204,17 +206,19 @@ namespace CacheCluster.Tests
                         foreach (DataGridViewRow row in grid.Rows)
                             details.Add((string)row.Cells["Details"].Value);
                         text = open.Controls.Find("textBoxCheckResults", true)[0].Text;
+                        kept = MessageQueue.Exists(path);
                         open.Close();
                         return;
                     }
                 };
                 timer.Start();
                 ((Button)form.Controls.Find("buttonChecks", true)[0]).PerformClick();
-                Assert.IsTrue(MessageQueue.Exists(new MSMQChecks(null, Address).LocalPath), "listening again after the checks");
+                Assert.IsTrue(MessageQueue.Exists(path), "listening again after the checks");
                 form.Close();
             }
             details.RemoveAt(3); // the network interfaces depend on the machine
             Assert.AreEqual(new string[] { "Passed", "Passed", "Passed", "Passed", "Passed" }, details.ToArray());
+            Assert.IsTrue(kept, "the checks leave the monitor's own queue in place");
             StringAssert.StartsWith("Test results for Check the CanRead property of a MessageQueue object:", text);
         }
 
