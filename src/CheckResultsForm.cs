@@ -63,11 +63,20 @@ namespace CacheCluster
                 row.Cells["Status"].Value = imageListAllImages.Images["Run.bmp"];
 
                 // GetMethod returns null for an unknown name, and Invoke then throws. An exception
-                // thrown inside a check comes out wrapped in TargetInvocationException, which
-                // stops the loop. The rows after it keep "Executing...".
+                // thrown inside a check comes out wrapped in TargetInvocationException and fails
+                // that row; the rows after it still run.
                 System.Reflection.MethodInfo method = typeof(MSMQChecks).GetMethod(row.Cells["Check"].Tag.ToString());
                 
-                CheckResult result = (CheckResult)method.Invoke(checks, null);
+                CheckResult result;
+                try
+                {
+                    result = (CheckResult)method.Invoke(checks, null);
+                }
+                catch (System.Reflection.TargetInvocationException ex)
+                {
+                    result = new CheckResult();
+                    result.Exceptions.Add(ex.InnerException);
+                }
                 
                 result.ExternalCheckName = row.Cells["Check"].Value.ToString();
 
@@ -99,8 +108,8 @@ namespace CacheCluster
 
         #region UI Eventhandlers
         /// <summary>
-        /// The Details cells are reset before the run. Only this path catches exceptions, and the
-        /// run started from Shown does not.
+        /// The Details cells are reset before the run. Only this path catches exceptions from
+        /// outside the checks, and the run started from Shown does not.
         /// </summary>
         private void buttonReRun_Click(object sender, EventArgs e)
         {
@@ -143,10 +152,12 @@ namespace CacheCluster
 
         private void buttonCopy2Clipboard_Click(object sender, EventArgs e)
         {
-            // If a check has not finished, its null Tag makes PrepareResultMessage throw.
+            // A row whose check has not finished has a null Tag and is left out.
             string clipText = "";
             foreach (DataGridViewRow row in this.dataGridView1.Rows)
             {
+                if (row.Tag == null)
+                    continue;
                 clipText += "****************************************\r\n";
                 clipText += PrepareResultMessage((CheckResult)row.Tag);
             }
