@@ -18,10 +18,10 @@ namespace CacheCluster
             _ascending = (direction == ListSortDirection.Ascending);
         }
 
-        public int Compare(T xWord, T yWord)
+        public int Compare(T x, T y)
         {
-            object xValue = _property.GetValue(xWord);
-            object yValue = _property.GetValue(yWord);
+            object xValue = _property.GetValue(x);
+            object yValue = _property.GetValue(y);
             int result = Compare(xValue, yValue);
             if (_ascending)
             {
@@ -37,10 +37,10 @@ namespace CacheCluster
         /// <summary>
         /// Not part of IComparer; only reachable through the concrete type.
         /// </summary>
-        public bool Equals(T xWord, T yWord)
+        public bool Equals(T x, T y)
         {
-            if (xWord != null) return xWord.Equals(yWord);
-            return (yWord == null);
+            if (x != null) return x.Equals(y);
+            return (y == null);
         }
 
         public int GetHashCode(T obj)
