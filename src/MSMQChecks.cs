@@ -47,7 +47,7 @@ namespace CacheCluster
     public CheckResult CheckBasicMessageSending()
     {
       CheckResult result = new CheckResult();
-      bool b;
+      bool canRead;
 
       try
       {
@@ -63,7 +63,7 @@ namespace CacheCluster
             // Throws away leftover messages so an old message cannot be read as this run's reply.
             queue.Purge();
             // Reports only whether the handle may read; no message is sent in this check.
-            b = queue.CanRead;
+            canRead = queue.CanRead;
           }
           finally
           {
@@ -74,7 +74,7 @@ namespace CacheCluster
       catch (Exception e)
       {
         result.Exceptions.Add(e);
-        b = false;
+        canRead = false;
       }
       finally
       {
@@ -82,7 +82,7 @@ namespace CacheCluster
         DeleteQueue(localPath);
       }
 
-      result.Successful = b;
+      result.Successful = canRead;
 
       // {0} becomes "true" or "false", {1} becomes "not " or empty.
       string message = "The read property of the reveive queue is set to {0}.\r\n";
@@ -170,13 +170,13 @@ namespace CacheCluster
     {
       CheckResult result = new CheckResult();
       // Same per-process name plus a suffix, so it never clashes with localPath.
-      string sndQueuePath = GetQueuePidName() + "xyz";
+      string secondQueuePath = GetQueuePidName() + "xyz";
       try
       {
         CheckAndCreateQueue();
-        CheckAndCreateQueue(sndQueuePath);
+        CheckAndCreateQueue(secondQueuePath);
 
-        using (MessageQueue queue2 = new MessageQueue(sndQueuePath))
+        using (MessageQueue queue2 = new MessageQueue(secondQueuePath))
         {
 
 
@@ -238,7 +238,7 @@ namespace CacheCluster
       finally
       {
         DeleteQueue(localPath);
-        DeleteQueue(sndQueuePath);
+        DeleteQueue(secondQueuePath);
       }
 
       string message = "This test tries to send a multicast message and will check if the message is received again.\r\n";
