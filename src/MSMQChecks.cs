@@ -132,7 +132,7 @@ namespace CacheCluster
             {
               sendQueue.Close();
               if (sendQueue != null)
-                ((IDisposable)sendQueue).Dispose();
+                sendQueue.Dispose();
             }
           }
           finally
@@ -215,7 +215,7 @@ namespace CacheCluster
                 {
                   sendQueue.Close();
                   if (sendQueue != null)
-                    ((IDisposable)sendQueue).Dispose();
+                    sendQueue.Dispose();
                 }
               }
               finally
@@ -300,9 +300,8 @@ namespace CacheCluster
       {
         message += "Please check your network interfaces.\r\nSee the Telerik Data Access documenation for more help on this topic.\n\n";
       }
-      int numberOnNics = (result.Count);
       string wellsetup = result.Successful ? "" : "not ";
-      result.Message = String.Format(message, numberOnNics, wellsetup);
+      result.Message = String.Format(message, result.Count, wellsetup);
 
       result.CheckName = System.Reflection.MethodBase.GetCurrentMethod().Name;
       return result;
@@ -507,16 +506,12 @@ namespace CacheCluster
 
     private string GetQueuePidName()
     {
-      string pid = GetPID();
-      string nameBasedOnPid = @".\PRIVATE$\" + multicastAddress + "__" + pid;
-
-      return nameBasedOnPid;
+      return @".\PRIVATE$\" + multicastAddress + "__" + GetPID();
     }
 
     private string GetPID()
     {
-      var pid = Process.GetCurrentProcess().Id;
-      return pid.ToString();
+      return Process.GetCurrentProcess().Id.ToString();
     }
 
 
