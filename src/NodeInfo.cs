@@ -222,10 +222,10 @@ namespace CacheCluster
               this.identifier = identifier.Substring(11);
             // Pairs without exactly one '=' are skipped and unknown keys are ignored, so a value
             // can never contain '=' or ','.
-            string[] n = messageBody.Split(',');
-            foreach (string i in n)
+            string[] pairs = messageBody.Split(',');
+            foreach (string pair in pairs)
             {
-                string[] v = i.Split('=');
+                string[] v = pair.Split('=');
                 if (v.Length != 2)
                     continue;
                 switch (v[0])
