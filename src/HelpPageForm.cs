@@ -30,8 +30,7 @@ namespace CacheCluster
     /// </summary>
     void LoadHelpContents()
     {
-      object obj = Properties.Resources.ResourceManager.GetObject("CacheCluster_help");
-      richTextBox1.Rtf = (string)obj;
+      richTextBox1.Rtf = (string)Properties.Resources.ResourceManager.GetObject("CacheCluster_help");
     }
 
     /// <summary>
